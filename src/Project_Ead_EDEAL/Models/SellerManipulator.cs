@@ -1,0 +1,40 @@
+using Project_Ead_EDEAL.Models;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace Project_Ead_EDEAL.Models
+{
+    public class SellerManipulator : ISeller
+    {
+        EDealDBEntities5 ent = new EDealDBEntities5();
+
+        public int PostAd(Item i) 
+        {
+
+            ent.Items.Add(i);
+            var j = ent.SaveChanges();
+            return j;
+        }
+
+        public Item GetAd(int Id) 
+        {
+            return ent.Items.Where(x => x.Id == Id).First();
+        }
+
+        public int ConfirmEdit(Item i) 
+        {
+            ent.Items.Where(x => x.Id == i.Id).First();
+            int k = ent.SaveChanges();
+            return k;
+        }
+
+        public int ConfirmDelete(int Id)
+        {
+            Item i = ent.Items.Where(x => x.Id == Id).First();
+            ent.Items.Remove(i);
+            int j = ent.SaveChanges();
+            return j;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using Project_Ead_EDEAL.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+
+namespace Project_Ead_EDEAL.Models
+{
+    class SuperUserManipulator : IsuperUser
+    {
+        EDealDBEntities5 ent = new EDealDBEntities5();
+
+        public int AddUser(SuperUser su){
+
+            int i = 0;
+            ent.SuperUsers.Add(su);
+            try
+            {
+                i = ent.SaveChanges();
+            }
+            catch (Exception)
+            {
+            }
+            return i;
+        }
+
+        public bool Logout(string em)
+        {
+            SuperUser suu = ent.SuperUsers.Where(x => x.Email.Equals(em)).First();
+            suu.Status = "offline";
+            ent.SaveChanges();
+            return true;
+        }
+
+        public bool CheckUser(string email) 
+        {
+            bool n = false;
+
+            List<SuperUser> li = ent.SuperUsers.Where(x => x.Email.Equals(email)).ToList();
+            foreach (var item in li)
+            {
+                n = true;
+                break;
+            }
+            return n;
+        }
+
+        public int ValidateUser(SuperUser su) 
+        {
+            int x = 0;
+
+            var res = ent.SuperUsers.Where(p => p.Email == su.Email && p.Password == su.Password);
+
+            foreach (var item in res)
+            {
+                if (item.Status != null && item.Status.Equals("blocked"))
+                {
+                    x = 2;
+                    break;
+                }
+                item.Status = "online";
+                x = 1;
+                break;
+            }
+
+            ent.SaveChanges();
+
+            return x;
+        }
+
+        public string UserName(string em) 
+        {
+            SuperUser su = ent.SuperUsers.Where(x => x.Email.Equals(em)).First();
+            return su.Name;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Web;
+using System.Web.Http;
+using System.Web.Mvc;
+using Microsoft.Web.Infrastructure.DynamicModuleHelper;
+using Ninject;
+using Ninject.Web.Common;
+using Project_Ead_EDEAL.App_Start;
+using WebActivatorEx;
+using Project_Ead_EDEAL.Models;
+
+[assembly: WebActivatorEx.PreApplicationStartMethod(typeof(NinjectWebCommon), "Start")]
+[assembly: ApplicationShutdownMethod(typeof(NinjectWebCommon), "Stop")]
+
+namespace Project_Ead_EDEAL.App_Start
+{
+    public static class NinjectWebCommon 
+    {
+        private static readonly Bootstrapper bootstrapper = new Bootstrapper();
+
+        /// <summary>
+        /// Starts the application
+        /// </summary>
+        public static void Start() 
+        {
+            DynamicModuleUtility.RegisterModule(typeof(OnePerRequestHttpModule));
+            DynamicModuleUtility.RegisterModule(typeof(NinjectHttpModule));
+            bootstrapper.Initialize(CreateKernel);
+        }
+        
+        /// <summary>
+        /// Stops the application.
+        /// </summary>
+        public static void Stop()
+        {
+            bootstrapper.ShutDown();
+        }
+        
+        /// <summary>
+        /// Creates the kernel that will manage your application.
+        /// </summary>
+        /// <returns>The created kernel.</returns>
+        private static IKernel CreateKernel()
+        {
+            var kernel = new StandardKernel();
+            try
+            {
+                kernel.Bind<Func<IKernel>>().ToMethod(ctx => () => new Bootstrapper().Kernel);
+                kernel.Bind<IHttpModule>().To<HttpApplicationInitializationHttpModule>();
+
+
+                RegisterServices(kernel);
+                return kernel;
+            }
+            catch
+            {
+                kernel.Dispose();
+                throw;
+            }
+        }
+        
+        /// <summary>
+        /// Load your modules or register your services here!
+        /// </summary>
+        /// <param name="kernel">The kernel.</param>
+        private static void RegisterServices(IKernel kernel)
+        {
+            kernel.Bind<Ibuyer>().To<Project_Ead_EDEAL.Models.BuyerManipulator>();
+            kernel.Bind<IsuperUser>().To<Project_Ead_EDEAL.Models.SuperUserManipulator>();
+            kernel.Bind<ISeller>().To<Project_Ead_EDEAL.Models.SellerManipulator>();
+            kernel.Bind<IAdminLogin>().To<Project_Ead_EDEAL.Models.AdminLoginManipulator>();
+            kernel.Bind<IUserRecords>().To<Project_Ead_EDEAL.Models.UserRecordsManipulator>();
+        }        
+    }
+}

@@ -1,0 +1,146 @@
+using System.Web;
+using System.Web.Mvc;
+using Project_Ead_EDEAL.Models;
+using System.IO;
+
+namespace Project_Ead_EDEAL.Controllers
+{
+    public class SellerController : Controller
+    {
+        // GET: /Seller/
+        private ISeller iSell;
+
+        public ActionResult SellItem()
+        {
+            return View();
+        }
+
+
+        public ActionResult EditAd(int Id)
+        {
+            Item i = iSell.GetAd(Id);
+            return View(i);
+        }
+
+
+        public ActionResult DeleteAd(int Id)
+        {
+            Item i = iSell.GetAd(Id);
+            return View(i);
+        }
+
+
+
+
+        public SellerController(ISeller i)
+        {
+            iSell = i;
+        }
+        [HttpPost]
+        public ActionResult PostAd(Item i)
+        {
+            int count = 0;
+            HttpPostedFileBase fileIn = Request.Files["uf"];
+
+            if (fileIn.ContentLength == 0)
+            {
+                i.Image = "/FilesUpload/noimg.png";
+            }
+
+            else
+            {
+                string exten = System.IO.Path.GetExtension(fileIn.FileName);
+                string serverfile = Server.MapPath("~//FilesUpload//names.txt");
+                string fileName = FIleNameGenerator.GenerateFileName(serverfile) + exten;
+                //upload the file to the webserver
+                fileIn.SaveAs(Server.MapPath("~//FilesUpload//" + fileName));
+
+                i.Image = "/FilesUpload/" + fileName;
+
+
+            }
+
+            count = iSell.PostAd(i);
+            if (count > 0)
+            {
+                return RedirectToAction("Success");
+            }
+            return RedirectToAction("Failure");
+
+        }
+
+
+        public ActionResult ConfirmEdit(Item i)
+        {
+            int count = 0;
+            Item i2 = iSell.GetAd(i.Id);
+
+            //upload image
+            HttpPostedFileBase fileIn = Request.Files["uf"];
+
+
+            if (fileIn.ContentLength == 0)
+            {
+                //no file was submitted
+
+                //so the image name remains the same
+                i.Image = Request["iname"];
+            }
+            else
+            {
+                string exten = System.IO.Path.GetExtension(fileIn.FileName);
+                string serverfile = Server.MapPath("~//FilesUpload//names.txt");
+                string fileName = FIleNameGenerator.GenerateFileName(serverfile) + exten;
+                //upload the file to the webserver
+                fileIn.SaveAs(Server.MapPath("~//FilesUpload//" + fileName));
+
+                i.Image = "/FilesUpload/" + fileName;
+
+            }
+
+
+            //fill in the details
+            i2.Title = i.Title;
+            i2.Description = i.Description;
+            i2.CellNo = i.CellNo;
+            i2.Category = i.Category;
+            i2.City = i.City;
+            i2.Price = i.Price;
+            i2.Image = i.Image;
+
+            count = iSell.ConfirmEdit(i2);
+            if (count > 0)
+            {
+                return RedirectToAction("Success");
+            }
+            return RedirectToAction("Failure");
+        }
+
+        public ActionResult ConfirmDelete(int Id)
+        {
+            int count = 0;
+            count = iSell.ConfirmDelete(Id);
+            if (count > 0)
+            {
+                return RedirectToAction("Success");
+            }
+            return RedirectToAction("Failure");
+        }
+
+        public ActionResult Success()
+        {
+            return View();
+        }
+
+        public ActionResult Failure()
+        {
+            return View();
+
+        }
+
+
+
+
+
+    }
+}
