@@ -1,0 +1,1 @@
+<%@ Application Inherits="Project_Ead_EDEAL.MvcApplication" Language="C#" %>

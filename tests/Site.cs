@@ -1,0 +1,29 @@
+using System.Net;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EDeal.Tests;
+
+// A browser for the site that run.sh started: it keeps its cookies and follows redirects.
+public class Site
+{
+    private static readonly string Root = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8080");
+    private readonly HttpClient client = new(new HttpClientHandler { CookieContainer = new CookieContainer() });
+
+    // The path of the page that the last request ended on, after redirects.
+    public string Path { get; private set; } = "";
+
+    public string Get(string path) => Read(client.GetAsync(Root + path));
+
+    public string Post(string path, params (string Name, string Value)[] fields) =>
+        Read(client.PostAsync(Root + path, new FormUrlEncodedContent(fields.Select(f => KeyValuePair.Create(f.Name, f.Value)))));
+
+    private string Read(Task<HttpResponseMessage> request)
+    {
+        var response = request.Result;
+        Path = response.RequestMessage!.RequestUri!.PathAndQuery;
+        Assert.True(response.IsSuccessStatusCode, Path + " answered " + response.StatusCode);
+        return response.Content.ReadAsStringAsync().Result;
+    }
+}
