@@ -14,11 +14,12 @@ dotnet build "$SITE" -nologo -v q
 # PostgreSQL 15: the user and database of Web.config's connection string, the schema in a new database
 pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
 pg() { runuser -u postgres -- psql -qtAX -c "$1"; }
+db() { PGPASSWORD=edeal psql -q -h 127.0.0.1 -U edeal -d edeal -v ON_ERROR_STOP=1 "$@"; }
 [ "$1" = test ] && pg "DROP DATABASE IF EXISTS edeal WITH (FORCE)"
 [ -n "$(pg "SELECT 1 FROM pg_roles WHERE rolname = 'edeal'")" ] || pg "CREATE ROLE edeal LOGIN PASSWORD 'edeal'"
 if [ -z "$(pg "SELECT 1 FROM pg_database WHERE datname = 'edeal'")" ]; then
     pg "CREATE DATABASE edeal OWNER edeal"
-    PGPASSWORD=edeal psql -q -h 127.0.0.1 -U edeal -d edeal -v ON_ERROR_STOP=1 -f "$SITE/App_Data/schema.sql"
+    db -f "$SITE/App_Data/schema.sql"
 fi
 
 # fastcgi-mono-server4 behind nginx
@@ -37,6 +38,7 @@ curl -sf -o /dev/null http://127.0.0.1:$PORT/ || { echo "EDeal did not start: se
 echo "EDeal is at http://127.0.0.1:$PORT/"
 
 if [ "$1" = test ]; then
+    db -c "INSERT INTO \"Admins\" (\"Name\", \"Email\", \"Password\") VALUES ('Admin', 'admin@edeal.example', 'admin')"
     trap 'nginx -c $RUN/nginx.conf -s stop; pkill -f "fastcgi-mono-server4.exe .*$RUN/mono.sock"' EXIT
     PORT=$PORT dotnet test tests -nologo
 fi

@@ -14,6 +14,27 @@ public class Site
     // The path of the page that the last request ended on, after redirects.
     public string Path { get; private set; } = "";
 
+    // The e-mail that this browser last signed up with.
+    public string Email { get; private set; } = "";
+
+    public static string NewEmail() => Guid.NewGuid().ToString("N") + "@example.com";
+
+    public string SignUp(string name, string email)
+    {
+        Email = email;
+        return Post("/SuperUser/AddUser", ("Name", name), ("Email", email), ("Password", "secret"));
+    }
+
+    public string LogIn() => Post("/SuperUser/ValidateUser", ("Email", Email), ("Password", "secret"));
+
+    // A browser logged in as the administrator that run.sh adds to the test database.
+    public static Site Admin()
+    {
+        var admin = new Site();
+        admin.Post("/Admin/Validate", ("Email", "admin@edeal.example"), ("Password", "admin"));
+        return admin;
+    }
+
     public string Get(string path) => Read(client.GetAsync(Root + path));
 
     public string Post(string path, params (string Name, string Value)[] fields) =>
