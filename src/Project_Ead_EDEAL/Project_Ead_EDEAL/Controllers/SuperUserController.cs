@@ -52,7 +52,7 @@ namespace Project_Ead_EDEAL.Controllers
             string un = (string)Session["un"];
             iSuper.Logout(un);
             Session.Clear();
-            return RedirectToAction("Index", "EDeal");
+            return RedirectToAction("Index", "Home");
         }
 
         [HttpPost]
@@ -63,7 +63,7 @@ namespace Project_Ead_EDEAL.Controllers
             {
                 Session["uName"] = iSuper.UserName(su.Email);
                 Session["un"] = su.Email;
-                return RedirectToAction("Index", "EDeal");
+                return RedirectToAction("Index", "Home");
             }
             else if (count==0)
             {
