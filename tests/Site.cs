@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +35,27 @@ public class Site
         admin.Post("/Admin/Validate", ("Email", "admin@edeal.example"), ("Password", "admin"));
         return admin;
     }
+
+    // Posts a multipart form as a browser does, with an empty file field uf when there is no picture.
+    public string Upload(string path, byte[]? picture, params (string Name, string Value)[] fields)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (var field in fields)
+            form.Add(new StringContent(field.Value), field.Name);
+        form.Add(new ByteArrayContent(picture ?? []), "uf", picture == null ? "\"\"" : "picture.png");
+        return Read(client.PostAsync(Root + path, form));
+    }
+
+    // Posts an ad in the logged-in user's name, and returns its id.
+    public int PostAd(string title, string category, byte[]? picture = null)
+    {
+        Upload("/Seller/PostAd", picture, ("Name", Email), ("Title", title), ("Description", "A test ad"), ("CellNo", "0300"),
+            ("Price", "100"), ("Category", category), ("Company", "Acme"), ("City", "Lahore"));
+        Assert.Equal("/Seller/Success", Path);
+        return int.Parse(Find(Get("/Buyer/SearchResult?St=" + title), "/Buyer/ViewAd/(\\d+)\">" + title + "<"));
+    }
+
+    public static string Find(string page, string pattern) => Regex.Match(page, pattern).Groups[1].Value;
 
     public string Get(string path) => Read(client.GetAsync(Root + path));
 
