@@ -105,6 +105,7 @@ namespace Project_Ead_EDEAL.Controllers
             i2.CellNo = i.CellNo;
             i2.Category = i.Category;
             i2.City = i.City;
+            i2.Company = i.Company;
             i2.Price = i.Price;
             i2.Image = i.Image;
 
