@@ -23,8 +23,11 @@ if [ -z "$(pg "SELECT 1 FROM pg_database WHERE datname = 'edeal'")" ]; then
 fi
 
 # fastcgi-mono-server4 behind nginx
-[ -f $RUN/nginx.pid ] && nginx -c $RUN/nginx.conf -s stop || true
-pkill -f "fastcgi-mono-server4.exe .*$RUN/mono.sock" || true
+stop() {
+    [ -f $RUN/nginx.pid ] && nginx -c $RUN/nginx.conf -s stop || true
+    pkill -f "fastcgi-mono-server4.exe .*$RUN/mono.sock" || true
+}
+stop
 mkdir -p $RUN
 sed "s|@PORT@|$PORT|; s|@SITE@|$SITE|; s|@RUN@|$RUN|g" nginx.conf > $RUN/nginx.conf
 rm -f $RUN/mono.sock
@@ -39,6 +42,6 @@ echo "EDeal is at http://127.0.0.1:$PORT/"
 
 if [ "$1" = test ]; then
     db -c "INSERT INTO \"Admins\" (\"Name\", \"Email\", \"Password\") VALUES ('Admin', 'admin@edeal.example', 'admin')"
-    trap 'nginx -c $RUN/nginx.conf -s stop; pkill -f "fastcgi-mono-server4.exe .*$RUN/mono.sock"' EXIT
+    trap stop EXIT
     PORT=$PORT dotnet test tests -nologo
 fi
