@@ -33,11 +33,7 @@ sed "s|@PORT@|$PORT|; s|@SITE@|$SITE|; s|@RUN@|$RUN|g" nginx.conf > $RUN/nginx.c
 rm -f $RUN/mono.sock
 nohup fastcgi-mono-server4 /applications=/:"$SITE" /socket=unix:$RUN/mono.sock > $RUN/mono.log 2>&1 &
 nginx -c $RUN/nginx.conf
-for i in $(seq 120); do
-    curl -sf -o /dev/null http://127.0.0.1:$PORT/ && break
-    sleep 1
-done
-curl -sf -o /dev/null http://127.0.0.1:$PORT/ || { echo "EDeal did not start: see $RUN/mono.log"; exit 1; }
+curl -sf --retry 120 --retry-delay 1 --retry-all-errors -o /dev/null http://127.0.0.1:$PORT/ || { echo "EDeal did not start: see $RUN/mono.log"; exit 1; }
 echo "EDeal is at http://127.0.0.1:$PORT/"
 
 if [ "$1" = test ]; then

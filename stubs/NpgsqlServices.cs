@@ -107,15 +107,21 @@ namespace Npgsql
             var update = tree as DbUpdateCommandTree;
             string sql;
             if (insert != null)
-                sql = "INSERT INTO " + target + " (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Quote(((DbPropertyExpression)s.Property).Property.Name))) +
+                sql = "INSERT INTO " + target + " (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(Column)) +
                     ") VALUES (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Sql(s.Value))) + ")";
             else if (update != null)
-                sql = "UPDATE " + target + " SET " + string.Join(", ", update.SetClauses.Cast<DbSetClause>().Select(s => Quote(((DbPropertyExpression)s.Property).Property.Name) + " = " + Sql(s.Value))) +
+                sql = "UPDATE " + target + " SET " + string.Join(", ", update.SetClauses.Cast<DbSetClause>().Select(s => Column(s) + " = " + Sql(s.Value))) +
                     " WHERE " + Sql(update.Predicate);
             else
                 sql = "DELETE FROM " + target + " WHERE " + Sql(((DbDeleteCommandTree)tree).Predicate);
             var returning = insert != null ? insert.Returning : update != null ? update.Returning : null;
             return returning == null ? sql : sql + " RETURNING " + Columns((DbNewInstanceExpression)returning);
+        }
+
+        // The column a set clause writes, unqualified, as INSERT and UPDATE ... SET want it.
+        private static string Column(DbSetClause clause)
+        {
+            return Quote(((DbPropertyExpression)clause.Property).Property.Name);
         }
 
         private string From(DbExpressionBinding binding)
