@@ -1,9 +1,19 @@
+using System.Diagnostics;
 using Xunit;
 
 namespace EDeal.Tests;
 
 public class AccountTests
 {
+    // The password that the database holds for an e-mail, read with psql as run.sh reads it.
+    private static string StoredPassword(string email)
+    {
+        var psql = new ProcessStartInfo("psql", ["-h", "127.0.0.1", "-U", "edeal", "-d", "edeal", "-tAc",
+            "SELECT \"Password\" FROM \"SuperUsers\" WHERE \"Email\" = '" + email + "'"]) { RedirectStandardOutput = true };
+        psql.Environment["PGPASSWORD"] = "edeal";
+        return Process.Start(psql)!.StandardOutput.ReadToEnd().Trim();
+    }
+
     [Fact]
     public void CheckUserAnswersTrueOnceTheEmailHasSignedUp()
     {
@@ -19,6 +29,8 @@ public class AccountTests
     {
         var site = new Site();
         Assert.Contains("Signed up", site.SignUp("Dora", Site.NewEmail()));
+        Assert.NotEmpty(StoredPassword(site.Email));
+        Assert.DoesNotContain("secret", StoredPassword(site.Email));
         Assert.Contains("Welcome to EDeal", site.LogIn());
         Assert.Equal("/", site.Path);
         Assert.Contains("Dora", site.Get("/"));
@@ -56,5 +68,7 @@ public class AccountTests
         Assert.Contains("Log in", site.Get("/"));
         Assert.DoesNotContain(email, admin.Get("/UserRecords/GetOnline"));
         Assert.Contains(email, admin.Get("/UserRecords/GetOffline"));
+        site.Get("/SuperUser/Logout");
+        Assert.Equal("/", site.Path);
     }
 }

@@ -39,7 +39,7 @@ public class AdminTests
     {
         var user = NewUser("Mira");
         user.LogIn();
-        foreach (var page in new[] { "/Admin/Index", "/UserAds/BuyCars", "/UserAds/DeleteAd/1", "/UserRecords/GetAllUsers", "/UserRecords/Block/1" })
+        foreach (var page in new[] { "/Admin/Index", "/UserAds/BuyCars", "/UserAds/DeleteAd/1", "/UserRecords/GetAllUsers", "/UserRecords/TrackUser" })
         {
             user.Get(page);
             Assert.Equal("/Admin/Login", user.Path);
@@ -51,10 +51,13 @@ public class AdminTests
     {
         var user = NewUser("Nora");
         var id = UserId(user);
-        admin.Get("/UserRecords/Block/" + id);
+        Assert.ThrowsAny<Exception>(() => admin.Post("/UserRecords/Block/" + id));
+        user.LogIn();
+        Assert.Equal("/", user.Path);
+        admin.Submit("/UserRecords/Results?st=" + user.Email, "/UserRecords/Block/" + id);
         user.LogIn();
         Assert.Equal("/SuperUser/Blocked", user.Path);
-        admin.Get("/UserRecords/UnBlock/" + id);
+        admin.Submit("/UserRecords/Results?st=" + user.Email, "/UserRecords/UnBlock/" + id);
         user.LogIn();
         Assert.Equal("/", user.Path);
     }
@@ -66,7 +69,7 @@ public class AdminTests
         var online = NewUser("Pavel");
         online.LogIn();
         var blocked = NewUser("Quinn");
-        admin.Get("/UserRecords/Block/" + UserId(blocked));
+        admin.Submit("/UserRecords/Results?st=" + blocked.Email, "/UserRecords/Block/" + UserId(blocked));
         var lists = new Dictionary<string, Site[]>
         {
             ["GetAllUsers"] = [offline, online, blocked],
@@ -91,8 +94,7 @@ public class AdminTests
         var title = "ad" + Guid.NewGuid().ToString("N")[..10];
         var id = seller.PostAd(title, "Laptops");
         Assert.Contains("/UserAds/ViewAd/" + id, admin.Get("/UserAds/BuyLaptops"));
-        Assert.Contains("/UserAds/ConfirmDelete/" + id, admin.Get("/UserAds/DeleteAd/" + id));
-        admin.Get("/UserAds/ConfirmDelete/" + id);
+        admin.Submit("/UserAds/DeleteAd/" + id, "/UserAds/ConfirmDelete/" + id);
         Assert.Equal("/UserAds/Success", admin.Path);
         Assert.DoesNotContain(title, admin.Get("/UserAds/BuyLaptops"));
     }

@@ -37,25 +37,29 @@ public class Site
     }
 
     // Posts a multipart form as a browser does, with an empty file field uf when there is no picture.
-    public string Upload(string path, byte[]? picture, params (string Name, string Value)[] fields)
+    public string Upload(string path, string file, byte[]? picture, params (string Name, string Value)[] fields)
     {
         var form = new MultipartFormDataContent();
         foreach (var field in fields)
             form.Add(new StringContent(field.Value), field.Name);
-        form.Add(new ByteArrayContent(picture ?? []), "uf", picture == null ? "\"\"" : "picture.png");
+        form.Add(new ByteArrayContent(picture ?? []), "uf", picture == null ? "\"\"" : file);
         return Read(client.PostAsync(Root + path, form));
     }
 
     // Posts an ad in the logged-in user's name, and returns its id.
     public int PostAd(string title, string category, byte[]? picture = null)
     {
-        Upload("/Seller/PostAd", picture, ("Name", Email), ("Title", title), ("Description", "A test ad"), ("CellNo", "0300"),
+        Upload("/Seller/PostAd", "picture.png", picture, ("Name", Email), ("Title", title), ("Description", "A test ad"), ("CellNo", "0300"),
             ("Price", "100"), ("Category", category), ("Company", "Acme"), ("City", "Lahore"));
         Assert.Equal("/Seller/Success", Path);
         return int.Parse(Find(Get("/Buyer/SearchResult?St=" + title), "/Buyer/ViewAd/(\\d+)\">" + title + "<"));
     }
 
     public static string Find(string page, string pattern) => Regex.Match(page, pattern).Groups[1].Value;
+
+    // Clicks the button of the form on a page that posts to action, as a browser does, with the form's anti-forgery token.
+    public string Submit(string page, string action) =>
+        Post(action, ("__RequestVerificationToken", Find(Get(page), "action=\"" + action + "\" method=\"post\"><input name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"")));
 
     public string Get(string path) => Read(client.GetAsync(Root + path));
 

@@ -2,6 +2,7 @@ using System.Web;
 using System.Web.Mvc;
 using Project_Ead_EDEAL.Models;
 using System.IO;
+using System.Linq;
 
 namespace Project_Ead_EDEAL.Controllers
 {
@@ -9,6 +10,7 @@ namespace Project_Ead_EDEAL.Controllers
     {
         // GET: /Seller/
         private ISeller iSell;
+        private static readonly string[] Pictures = { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
 
         public ActionResult SellItem()
         {
@@ -50,6 +52,10 @@ namespace Project_Ead_EDEAL.Controllers
             else
             {
                 string exten = System.IO.Path.GetExtension(fileIn.FileName);
+                if (!Pictures.Contains(exten.ToLower()))
+                {
+                    return RedirectToAction("Failure");
+                }
                 string serverfile = Server.MapPath("~//FilesUpload//names.txt");
                 string fileName = FIleNameGenerator.GenerateFileName(serverfile) + exten;
                 //upload the file to the webserver
@@ -74,6 +80,10 @@ namespace Project_Ead_EDEAL.Controllers
         {
             int count = 0;
             Item i2 = iSell.GetAd(i.Id);
+            if (Session["un"] == null || i2.Name != (string)Session["un"])
+            {
+                return RedirectToAction("Failure");
+            }
 
             //upload image
             HttpPostedFileBase fileIn = Request.Files["uf"];
@@ -84,11 +94,15 @@ namespace Project_Ead_EDEAL.Controllers
                 //no file was submitted
 
                 //so the image name remains the same
-                i.Image = Request["iname"];
+                i.Image = i2.Image;
             }
             else
             {
                 string exten = System.IO.Path.GetExtension(fileIn.FileName);
+                if (!Pictures.Contains(exten.ToLower()))
+                {
+                    return RedirectToAction("Failure");
+                }
                 string serverfile = Server.MapPath("~//FilesUpload//names.txt");
                 string fileName = FIleNameGenerator.GenerateFileName(serverfile) + exten;
                 //upload the file to the webserver
@@ -117,9 +131,14 @@ namespace Project_Ead_EDEAL.Controllers
             return RedirectToAction("Failure");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult ConfirmDelete(int Id)
         {
             int count = 0;
+            if (Session["un"] == null || iSell.GetAd(Id).Name != (string)Session["un"])
+            {
+                return RedirectToAction("Failure");
+            }
             count = iSell.ConfirmDelete(Id);
             if (count > 0)
             {

@@ -50,7 +50,10 @@ namespace Project_Ead_EDEAL.Controllers
         public ActionResult Logout()
         {
             string un = (string)Session["un"];
-            iSuper.Logout(un);
+            if (un != null)
+            {
+                iSuper.Logout(un);
+            }
             Session.Clear();
             return RedirectToAction("Index", "Home");
         }

@@ -150,6 +150,7 @@ namespace Project_Ead_EDEAL.Controllers
             return Json(li1, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult ConfirmDelete(int Id)
         {
             if (Session["admin"] == null)

@@ -20,6 +20,7 @@ namespace Project_Ead_EDEAL.Controllers
             return View();
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult Block(int Id)
         {
             if (Session["admin"] == null)
@@ -33,6 +34,7 @@ namespace Project_Ead_EDEAL.Controllers
             return RedirectToAction("TrackUser");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UnBlock(int Id)
         {
             if (Session["admin"] == null)

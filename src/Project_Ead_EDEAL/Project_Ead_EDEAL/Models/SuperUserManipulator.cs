@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 
 
 namespace Project_Ead_EDEAL.Models
@@ -14,6 +15,7 @@ namespace Project_Ead_EDEAL.Models
         public int AddUser(SuperUser su){
 
             int i = 0;
+            su.Password = Crypto.HashPassword(su.Password ?? "");
             ent.SuperUsers.Add(su);
             try
             {
@@ -50,7 +52,7 @@ namespace Project_Ead_EDEAL.Models
         {
             int x = 0;
 
-            var res = ent.SuperUsers.Where(p => p.Email == su.Email && p.Password == su.Password);
+            var res = ent.SuperUsers.Where(p => p.Email == su.Email).ToList().Where(p => Crypto.VerifyHashedPassword(p.Password, su.Password ?? ""));
 
             foreach (var item in res)
             {
