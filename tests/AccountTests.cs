@@ -29,8 +29,9 @@ public class AccountTests
     {
         var site = new Site();
         Assert.Contains("Signed up", site.SignUp("Dora", Site.NewEmail()));
-        Assert.NotEmpty(StoredPassword(site.Email));
-        Assert.DoesNotContain("secret", StoredPassword(site.Email));
+        var stored = StoredPassword(site.Email);
+        Assert.NotEmpty(stored);
+        Assert.DoesNotContain("secret", stored);
         Assert.Contains("Welcome to EDeal", site.LogIn());
         Assert.Equal("/", site.Path);
         Assert.Contains("Dora", site.Get("/"));
