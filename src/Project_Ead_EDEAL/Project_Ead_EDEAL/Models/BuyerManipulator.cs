@@ -209,7 +209,7 @@ namespace Project_Ead_EDEAL.Models
                 if (i.Price == null)
                     i.Price = 0;
                 iac.Price = (double)i.Price;
-                iac.CL = cList;
+                iac.Comments = cList;
 
                 break;
             }

@@ -17,6 +17,6 @@ namespace Project_Ead_EDEAL.Models
         public string Company { get; set; }
         public string Image { get; set; }
         public string City { get; set; }
-        public List<Comment> CL { get { return cList; } set { cList = value; } }
+        public List<Comment> Comments { get { return cList; } set { cList = value; } }
     }
 }
