@@ -20,16 +20,16 @@ namespace Project_Ead_EDEAL.Models
                 foreach (Item i in li) {
                     if (i.Image != null)
                     {
-                        String[] arrLine = i.Image.Split(' ');
-                        if (arrLine.Length > 0)
+                        String[] images = i.Image.Split(' ');
+                        if (images.Length > 0)
                         {
-                            if (arrLine[0] == null)
+                            if (images[0] == null)
                             {
                                 i.Image = noImg;
                             }
                             else
                             {
-                                i.Image = arrLine[0];
+                                i.Image = images[0];
                             }
                         }
                     }
@@ -52,16 +52,16 @@ namespace Project_Ead_EDEAL.Models
                 {
                     if (i.Image != null)
                     {
-                        String[] arrLine = i.Image.Split(' ');
-                        if (arrLine.Length > 0)
+                        String[] images = i.Image.Split(' ');
+                        if (images.Length > 0)
                         {
-                            if (arrLine[0] == null)
+                            if (images[0] == null)
                             {
                                 i.Image = noImg;
                             }
                             else
                             {
-                                i.Image = arrLine[0];
+                                i.Image = images[0];
                             }
                         }
                     }
@@ -86,16 +86,16 @@ namespace Project_Ead_EDEAL.Models
                 {
                     if (i.Image != null)
                     {
-                        String[] arrLine = i.Image.Split(' ');
-                        if (arrLine.Length > 0)
+                        String[] images = i.Image.Split(' ');
+                        if (images.Length > 0)
                         {
-                            if (arrLine[0] == null)
+                            if (images[0] == null)
                             {
                                 i.Image = noImg;
                             }
                             else
                             {
-                                i.Image = arrLine[0];
+                                i.Image = images[0];
                             }
                         }
                     }
@@ -119,16 +119,16 @@ namespace Project_Ead_EDEAL.Models
                 {
                     if (i.Image != null)
                     {
-                        String[] arrLine = i.Image.Split(' ');
-                        if (arrLine.Length > 0)
+                        String[] images = i.Image.Split(' ');
+                        if (images.Length > 0)
                         {
-                            if (arrLine[0] == null)
+                            if (images[0] == null)
                             {
                                 i.Image = noImg;
                             }
                             else
                             {
-                                i.Image = arrLine[0];
+                                i.Image = images[0];
                             }
                         }
                     }
@@ -174,16 +174,16 @@ namespace Project_Ead_EDEAL.Models
             {
                 if (i.Image != null)
                 {
-                    String[] arrLine = i.Image.Split(' ');
-                    if (arrLine.Length > 0)
+                    String[] images = i.Image.Split(' ');
+                    if (images.Length > 0)
                     {
-                        if (arrLine[0] == null)
+                        if (images[0] == null)
                         {
                             i.Image = noImg;
                         }
                         else
                         {
-                            i.Image = arrLine[0];
+                            i.Image = images[0];
                         }
                     }
                 }
