@@ -13,8 +13,7 @@ namespace Project_Ead_EDEAL.Models
         {
 
             ent.Items.Add(i);
-            var j = ent.SaveChanges();
-            return j;
+            return ent.SaveChanges();
         }
 
         public Item GetAd(int Id) 
@@ -25,16 +24,14 @@ namespace Project_Ead_EDEAL.Models
         public int ConfirmEdit(Item i) 
         {
             ent.Items.Where(x => x.Id == i.Id).First();
-            int k = ent.SaveChanges();
-            return k;
+            return ent.SaveChanges();
         }
 
         public int ConfirmDelete(int Id)
         {
             Item i = ent.Items.Where(x => x.Id == Id).First();
             ent.Items.Remove(i);
-            int j = ent.SaveChanges();
-            return j;
+            return ent.SaveChanges();
         }
     }
 }
