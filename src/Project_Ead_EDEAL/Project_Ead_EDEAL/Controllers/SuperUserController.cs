@@ -61,14 +61,14 @@ namespace Project_Ead_EDEAL.Controllers
         [HttpPost]
         public ActionResult ValidateUser(SuperUser su)
         {
-            int count = iSuper.ValidateUser(su);
-            if (count==1)
+            int result = iSuper.ValidateUser(su);
+            if (result==1)
             {
                 Session["uName"] = iSuper.UserName(su.Email);
                 Session["un"] = su.Email;
                 return RedirectToAction("Index", "Home");
             }
-            else if (count==0)
+            else if (result==0)
             {
                 return RedirectToAction("Invalid");
             }

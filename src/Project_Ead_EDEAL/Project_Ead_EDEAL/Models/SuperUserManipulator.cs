@@ -50,7 +50,7 @@ namespace Project_Ead_EDEAL.Models
 
         public int ValidateUser(SuperUser su) 
         {
-            int x = 0;
+            int result = 0;
 
             var res = ent.SuperUsers.Where(p => p.Email == su.Email).ToList().Where(p => Crypto.VerifyHashedPassword(p.Password, su.Password ?? ""));
 
@@ -58,17 +58,17 @@ namespace Project_Ead_EDEAL.Models
             {
                 if (item.Status != null && item.Status.Equals("blocked"))
                 {
-                    x = 2;
+                    result = 2;
                     break;
                 }
                 item.Status = "online";
-                x = 1;
+                result = 1;
                 break;
             }
 
             ent.SaveChanges();
 
-            return x;
+            return result;
         }
 
         public string UserName(string em) 
