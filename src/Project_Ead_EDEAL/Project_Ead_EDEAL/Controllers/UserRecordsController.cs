@@ -28,8 +28,8 @@ namespace Project_Ead_EDEAL.Controllers
                 return RedirectToAction("Login", "Admin");
             }
             ent = new EDealDBEntities5();
-            SuperUser s2 = ent.SuperUsers.First(z => z.Id == Id);
-            s2.Status = "blocked";
+            SuperUser user = ent.SuperUsers.First(z => z.Id == Id);
+            user.Status = "blocked";
             ent.SaveChanges();
             return RedirectToAction("TrackUser");
         }
@@ -42,8 +42,8 @@ namespace Project_Ead_EDEAL.Controllers
                 return RedirectToAction("Login", "Admin");
             }
             ent = new EDealDBEntities5();
-            SuperUser s2 = ent.SuperUsers.First(y => y.Id == Id);
-            s2.Status = "offline";
+            SuperUser user = ent.SuperUsers.First(y => y.Id == Id);
+            user.Status = "offline";
             ent.SaveChanges();
             return RedirectToAction("TrackUser");
         }
@@ -56,9 +56,9 @@ namespace Project_Ead_EDEAL.Controllers
             }
             string sText = Request["st"];
             ent = new EDealDBEntities5();
-            List<SuperUser> s2 = ent.SuperUsers.Where(x => x.Name.Contains(sText) || x.Email.Contains(sText)).ToList();
+            List<SuperUser> users = ent.SuperUsers.Where(x => x.Name.Contains(sText) || x.Email.Contains(sText)).ToList();
 
-            return View(s2);
+            return View(users);
         }
 
         public ActionResult GetAllUsers()
